@@ -70,6 +70,7 @@ namespace PDF_Convert
 				}
 				catch(Exception ex)
 				{
+					connection.Close();
 					throw ex;
 				}
 
@@ -139,6 +140,7 @@ namespace PDF_Convert
 			}
 			catch(Exception ex)
 			{
+				connection.Close();
 				throw ex;
 			}
 
