@@ -65,7 +65,7 @@ namespace System.Data.OleDb
 		public OleDbDataReader ExecuteReader()
 		{
 			OleDbDataReader reader = DispatchProxy.Create<OleDbDataReader, OleDbDataReaderProxy>();
-			((OleDbDataReaderProxy)(object)reader).reader = sqlite.ExecuteReader();
+			((OleDbDataReaderProxy)reader).reader = sqlite.ExecuteReader();
 			return reader;
 		}
 	}
